@@ -23,7 +23,7 @@ namespace Ant.Common
 
             HttpWebRequest request = null;
             HttpWebResponse response = null;
-            string url = "https://api.jpush.cn/v3/push";
+            string url = System.Configuration.ConfigurationManager.AppSettings["JPushUrl"] ?? "https://api.jpush.cn/v3/push";
             string json = "{\"platform\":\"all\",\"audience\":{\"alias\":" + aliass + "},\"notification\":{\"alert\":" + msg + ",\"android\":{},\"ios\":{\"sound\":\"sound.caf\",\"badge\":1}},\"options\":{\"apns_production\":false}}";
             try
             {
@@ -76,7 +76,7 @@ namespace Ant.Common
             string auth = Convert.ToBase64String(zhanghao);
             HttpWebRequest request = null;
             HttpWebResponse response = null;
-            string url = "https://api.jpush.cn/v3/push";
+            string url = System.Configuration.ConfigurationManager.AppSettings["JPushUrl"] ?? "https://api.jpush.cn/v3/push";
             string json = "{\"platform\":\"all\",\"audience\":{\"alias\":" + aliass + "},\"notification\":{\"alert\":" + msg + ",\"android\":{},\"ios\":{\"sound\":\"sound.caf\",\"badge\":1}},\"options\":{\"apns_production\":false}}";
 
             try

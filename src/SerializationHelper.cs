@@ -103,7 +103,7 @@ namespace Ant.Common
             XmlDocument doc = new XmlDocument();
             try
             {
-                string docinfo = "<?xml version='1.0' encoding='utf-8'?><AppSettings>" + s + "</AppSettings>";
+                string docinfo = s.StartsWith("<?xml") ? s : "<?xml version='1.0' encoding='utf-8'?><AppSettings>" + s + "</AppSettings>";
                 doc.LoadXml(docinfo);
                 if (doc.DocumentElement != null)
                 {
