@@ -74,12 +74,14 @@ namespace Ant.Common.Tests
             {
                 response = (HttpWebResponse)e.Response;
             }
-            status = response == null ? 0 : (int)response.StatusCode;
-            location = response == null ? null : response.Headers["Location"];
             if (response == null)
             {
+                status = 0;
+                location = null;
                 return null;
             }
+            status = (int)response.StatusCode;
+            location = response.Headers["Location"];
             using (response)
             using (StreamReader reader = new StreamReader(response.GetResponseStream(), Bytes))
             {
@@ -96,10 +98,7 @@ namespace Ant.Common.Tests
             }
         }
     }
-}
 
-namespace Ant.Common.Tests
-{
     public class SiteTests : IClassFixture<ExampleSite>
     {
         private int status;
