@@ -40,9 +40,10 @@ namespace Ant.Common
         {
             string appKeyValue = string.Empty;
             XmlNode node = XmlDoc.SelectSingleNode("//appSettings");
+            if (node == null) return appKeyValue;
             XmlElement element = null;
             string wantedKey = AppKey ?? string.Empty;
-            foreach (XmlNode candidate in node.SelectNodes("//add"))
+            foreach (XmlNode candidate in node.SelectNodes("add"))
             {
                 XmlElement addElement = candidate as XmlElement;
                 if (addElement != null && addElement.HasAttribute("key") && addElement.GetAttribute("key") == wantedKey)

@@ -80,8 +80,11 @@ namespace Ant.Common
 
                 if (DHelper.IfNotNull(dataSource))
                 {
-                    if (!AppSettingsList.ContainsKey(dataSource.DatabaseName))
-                        AppSettingsList.Add(dataSource.DatabaseName, dataSource);
+                    lock (lockHelper)
+                    {
+                        if (!AppSettingsList.ContainsKey(dataSource.DatabaseName))
+                            AppSettingsList.Add(dataSource.DatabaseName, dataSource);
+                    }
                 }
             }
             return AppSettingsList;

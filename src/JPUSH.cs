@@ -42,7 +42,7 @@ namespace Ant.Common
                 }
 
                 //接收返回消息
-                request.GetResponse();
+                response = (HttpWebResponse)request.GetResponse();
            
             }
             catch
@@ -95,7 +95,7 @@ namespace Ant.Common
                 }
 
                 //接收返回消息
-                request.GetResponse();
+                response = (HttpWebResponse)request.GetResponse();
             }
             catch
             {

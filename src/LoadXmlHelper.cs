@@ -26,7 +26,7 @@ namespace Ant.Common
         public static object GetXmlValue(XmlDocument xml, string index)
         {
             object returnvalue = null;
-            if (!object.Equals(xml.SelectSingleNode(index).InnerText, null)) returnvalue = xml.SelectSingleNode(index).InnerText;
+            if (!object.Equals(xml.SelectSingleNode(index), null)) returnvalue = xml.SelectSingleNode(index).InnerText;
             return returnvalue;
         }
     }

@@ -128,7 +128,8 @@ namespace Ant.Common
         public static string stringToJson(string s)
         {
             String a = "";
-            a = s.Replace("/", "\\/");
+            a = s.Replace("\\", "\\\\");
+            a = a.Replace("/", "\\/");
             a = a.Replace("\"", "\\\"");
             a = a.Replace("\b", "\\b");
             a = a.Replace("\f", "\\f");

@@ -67,6 +67,7 @@ namespace Ant.Common.Tests
             Assert.StartsWith("{", SerializationHelper.Serialize(settings, Format.Json));
             Assert.Null(SerializationHelper.XmlDeserialize<AppSettings>("<DatabaseName>Shop"));
             Assert.Equal("a\\/b\\\"c\\n\\t", SerializationHelper.stringToJson("a/b\"c\n\t"));
+            Assert.Equal("C:\\\\b", SerializationHelper.stringToJson("C:\\b"));
         }
 
         [Fact]
@@ -113,6 +114,7 @@ namespace Ant.Common.Tests
         {
             XmlDocument doc = LoadXmlHelper.XmlLoading(TempFile("<site><name>Ant</name></site>"));
             Assert.Equal("Ant", LoadXmlHelper.GetXmlValue(doc, "/site/name"));
+            Assert.Null(LoadXmlHelper.GetXmlValue(doc, "/site/title"));
             Assert.Null(LoadXmlHelper.XmlLoading(Path.Combine(Path.GetTempPath(), "missing.xml")).DocumentElement);
             Assert.Null(LoadXmlHelper.XmlLoading("").DocumentElement);
         }
