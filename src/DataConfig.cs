@@ -37,8 +37,6 @@ namespace Ant.Common
 
             XmlDocument xmlConfig = LoadXmlHelper.XmlLoading(configpath);
 
-            DataConfiguration dataConfig = new DataConfiguration();
-
             XmlNodeList list = xmlConfig.SelectNodes("configuration/AppSettings");
 
             foreach (XmlElement item in list)
@@ -69,8 +67,6 @@ namespace Ant.Common
         public static Dictionary<string, AppSettings> GetDataConfig(string path)
         {
             XmlDocument xmlConfig = LoadXmlHelper.XmlLoading(path);
-
-            DataConfiguration dataConfig = new DataConfiguration();
 
             XmlNodeList list = xmlConfig.SelectNodes("configuration/AppSettings");
 
