@@ -109,8 +109,7 @@ namespace Ant.Common
                 {
                     XmlNodeReader reader = new XmlNodeReader(doc.DocumentElement);
                     XmlSerializer ser = new XmlSerializer(typeof(T));
-                    object retdata = ser.Deserialize(reader);
-                    return (T)retdata;
+                    return (T)ser.Deserialize(reader);
                 }
             }
             catch (Exception)
@@ -127,8 +126,7 @@ namespace Ant.Common
         /// <returns></returns>
         public static string stringToJson(string s)
         {
-            String a = "";
-            a = s.Replace("\\", "\\\\");
+            String a = s.Replace("\\", "\\\\");
             a = a.Replace("/", "\\/");
             a = a.Replace("\"", "\\\"");
             a = a.Replace("\b", "\\b");

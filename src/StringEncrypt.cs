@@ -36,7 +36,7 @@ namespace Ant.Common
             for (int i = 0; i < rawBytes.Length; i++)
             {
 
-                temp = (byte)rand.Next(6);
+                temp = rand.Next(6);
 
                 rawBytes[i] = (byte)(rawBytes[i] ^ temp);
 
@@ -86,7 +86,7 @@ namespace Ant.Common
 
                     rawBytes[rawLen] = (byte)(temp * keylen + t1);
 
-                    rawBytes[rawLen] = (byte)(rawBytes[rawLen] ^ (byte)t2);
+                    rawBytes[rawLen] = (byte)(rawBytes[rawLen] ^ t2);
 
                     rawLen++;
 
