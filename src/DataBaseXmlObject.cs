@@ -44,17 +44,17 @@ namespace Ant.Common
                 Dictionary<string, DataBaseXmlObject> dic = new Dictionary<string, DataBaseXmlObject>();
                 foreach (XmlNode item in doc.DocumentElement.ChildNodes)
                 {
-                    string adress = StringEncrypt.DeCode(item.Attributes["address"].Value);
+                    string address = StringEncrypt.DeCode(item.Attributes["address"].Value);
                     DataBaseXmlObject db = new DataBaseXmlObject();
                     db.DataBaseAccount = StringEncrypt.DeCode(item.Attributes["account"].Value);
                     db.DataBasePassword = StringEncrypt.DeCode(item.Attributes["password"].Value);
                     db.DataBaseAuthentication = int.Parse(StringEncrypt.DeCode(item.Attributes["authentication"].Value));
                     db.DataBaseType = int.Parse(StringEncrypt.DeCode(item.Attributes["dataBaseType"].Value));
-                    db.DataBaseAddress = adress;
+                    db.DataBaseAddress = address;
                     db.LoginTime = DateTime.Parse(StringEncrypt.DeCode(item.Attributes["login"].Value));
-                    if (!dic.ContainsKey(adress))
+                    if (!dic.ContainsKey(address))
                     {
-                        dic.Add(adress, db);
+                        dic.Add(address, db);
                     }
                 }
                 return dic;

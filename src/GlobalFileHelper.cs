@@ -108,7 +108,7 @@ namespace Ant.Common
         }
 
         /// <summary>
-        /// 判断古IP地址格式
+        /// 判断IP地址格式
         /// </summary>
         /// <param name="str1"></param>
         /// <returns></returns>
