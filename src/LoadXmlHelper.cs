@@ -26,7 +26,8 @@ namespace Ant.Common
         public static object GetXmlValue(XmlDocument xml, string index)
         {
             object returnvalue = null;
-            if (!object.Equals(xml.SelectSingleNode(index), null)) returnvalue = xml.SelectSingleNode(index).InnerText;
+            XmlNode node = xml.SelectSingleNode(index);
+            if (!object.Equals(node, null)) returnvalue = node.InnerText;
             return returnvalue;
         }
     }
